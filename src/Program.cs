@@ -85,7 +85,20 @@ namespace PakLLM.Cli
                     if (args[i] == "-y" || args[i] == "--yes")
                         autoApprove = true;
                     else if (args[i] == "-f" || args[i] == "--file")
-                        i++;
+                    {
+                        // The path is resolved against the workspace as /cat resolves it, and the
+                        // file's text joins the prompt words at this place.
+                        if (++i >= args.Length) break;
+                        string fpath = Path.Combine(currentDir, args[i]);
+                        if (File.Exists(fpath))
+                            justPrompts.Add(File.ReadAllText(fpath));
+                        else
+                        {
+                            Console.ForegroundColor = ConsoleColor.Red;
+                            Console.WriteLine("File not found: " + args[i]);
+                            Console.ResetColor();
+                        }
+                    }
                     else
                         justPrompts.Add(args[i]);
                 }
@@ -601,7 +614,9 @@ namespace PakLLM.Cli
             Console.Write("[Approve & Execute All] (y/N): ");
             Console.ResetColor();
 
-            string input = Console.ReadLine();
+            // With -y the answer is "y" and standard input is not read.
+            string input = autoApprove ? "y" : Console.ReadLine();
+            if (autoApprove) Console.WriteLine(input);
             // The answer is compared lower-cased but untrimmed, so " y" cancels. A null from end
             // of input also counts as a refusal.
             if (input != null && (input.ToLower() == "y" || input.ToLower() == "yes"))

@@ -143,6 +143,25 @@ namespace PakLLM.Cli.Tests
         }
 
         [Fact]
+        public void YesFlagRunsPlanWithoutAsking() => Assert.Contains("// Synthesized sovereign implementation for: build api", Run("/plan build api\n", "-y"));
+
+        [Fact]
+        public void FileFlagAttachesFileText()
+        {
+            string dir = NewDir();
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), "for the website");
+            Assert.Contains("FuturisticPRINORAPortal", RunIn(dir, "", "make", "--file", "notes.txt", "page"));
+        }
+
+        [Fact]
+        public void FileFlagWithMissingFileStillRunsTask()
+        {
+            string output = Run("", "-f", "nope.txt", "make", "page");
+            Assert.Contains("File not found: nope.txt", output);
+            Assert.Contains("// Synthesized sovereign implementation for: make page", output);
+        }
+
+        [Fact]
         public void DeployUsesWorkspaceFolder()
         {
             string dir = NewDir();
