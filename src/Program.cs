@@ -65,9 +65,19 @@ namespace PakLLM.Cli
                 }
                 if (cmd == "login")
                 {
-                    // Read but not used by the code shown. The message below is printed whether or
-                    // not a key was given.
                     string key = args.Length > 1 ? args[1] : "";
+                    if (string.IsNullOrEmpty(key))
+                    {
+                        Console.ForegroundColor = ConsoleColor.Red;
+                        Console.WriteLine("Usage: pak-llm login <api_key>");
+                        Console.ResetColor();
+                        return;
+                    }
+                    // Written as a small JSON object to .pakllm/config.json under the user's profile
+                    // folder ($HOME on Linux). Nothing in this program reads it back.
+                    string configDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".pakllm");
+                    Directory.CreateDirectory(configDir);
+                    File.WriteAllText(Path.Combine(configDir, "config.json"), System.Text.Json.JsonSerializer.Serialize(new { api_key = key }));
                     Console.ForegroundColor = ConsoleColor.Green;
                     Console.WriteLine("[OK] API Key stored securely in %USERPROFILE%\\.pakllm\\config.json");
                     Console.ResetColor();

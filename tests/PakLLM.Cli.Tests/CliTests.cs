@@ -61,6 +61,22 @@ namespace PakLLM.Cli.Tests
         public void McpPrintsOneLine() => Assert.Equal("{'jsonrpc':'2.0','method':'mcp.initialized','params':{'server':'pak-llm-mcp','version':'1.2.0'}}", Run("/help\n", "serve-mcp").Trim());
 
         [Fact]
+        public void LoginStoresKeyInProfile()
+        {
+            string dir = NewDir();
+            Assert.Contains("[OK] API Key stored securely", RunIn(dir, "", "login", "sk-test-123"));
+            Assert.Equal("sk-test-123", System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, ".pakllm", "config.json"))).RootElement.GetProperty("api_key").GetString());
+        }
+
+        [Fact]
+        public void LoginWithoutKeyPrintsUsage()
+        {
+            string dir = NewDir();
+            Assert.Equal("Usage: pak-llm login <api_key>", RunIn(dir, "", "LOGIN").Trim());
+            Assert.False(Directory.Exists(Path.Combine(dir, ".pakllm")));
+        }
+
+        [Fact]
         public void OneShotRunsTaskOnce()
         {
             string output = Run("/help\n", "fix", "the", "bug");
