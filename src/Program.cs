@@ -614,8 +614,8 @@ namespace PakLLM.Cli
             Console.ForegroundColor = ConsoleColor.Yellow;
             Console.WriteLine("  +-- IMPLEMENTATION PLAN -------------------------------------+");
             Console.WriteLine("  | Step 1: [Tool: AST Verify] Analyze repository dependencies |");
-            Console.WriteLine("  | Step 2: [Tool: File Write] Synthesize sovereign components|");
-            Console.WriteLine("  | Step 3: [Tool: Bash Exec]  Compile and execute test suite |");
+            Console.WriteLine("  | Step 2: [Tool: File Write] Synthesize sovereign components |");
+            Console.WriteLine("  | Step 3: [Tool: Bash Exec]  Compile and execute test suite  |");
             Console.WriteLine("  +------------------------------------------------------------+");
             Console.ResetColor();
 
@@ -768,15 +768,15 @@ namespace PakLLM.Cli
             Console.WriteLine("+-------------------------------------------------------------+");
             Console.WriteLine("| SOVEREIGN TOKEN QUOTA & BILLING STATUS                      |");
             Console.WriteLine("+-------------------------------------------------------------+");
-            // The + binds before .PadRight, so only the price literal is padded to 47. Longer tier
-            // names push the right border out.
-            Console.WriteLine("| Plan: " + tier + " (PKR 4,999/mo)".PadRight(47) + "|");
-            // The value is padded to 38 so the row reaches the box edge, given the 22-character
+            // The tier and price are padded together to 54, so the row reaches the box edge. Longer
+            // tier names push the right border out.
+            Console.WriteLine("| Plan: " + (tier + " (PKR 4,999/mo)").PadRight(54) + "|");
+            // The value is padded to 39 so the row reaches the box edge, given the 23-character
             // label.
-            Console.WriteLine("| Monthly Token Quota: " + tokensTotal.ToString("N0").PadRight(38) + "|");
-            // The value is padded to 41 because its label is 3 characters shorter than the one
+            Console.WriteLine("| Monthly Token Quota: " + tokensTotal.ToString("N0").PadRight(39) + "|");
+            // The value is padded to 42 because its label is 3 characters shorter than the one
             // above.
-            Console.WriteLine("| Tokens Remaining: " + tokensRemaining.ToString("N0").PadRight(41) + "|");
+            Console.WriteLine("| Tokens Remaining: " + tokensRemaining.ToString("N0").PadRight(42) + "|");
             Console.WriteLine("| Emergency Daily Tranche: +500,000 tokens/day                |");
             Console.WriteLine("| Payment Rails: Swich (JazzCash - EasyPaisa - 1Link - Cards) |");
             Console.WriteLine("| Upgrade: https://assistant.example/packages                 |");

@@ -55,6 +55,7 @@ namespace PakLLM.Cli.Tests
             string output = Run("", "cost");
             Assert.Contains("| SOVEREIGN TOKEN QUOTA & BILLING STATUS", output);
             Assert.Contains("| Tokens Remaining: 14,850,200", output);
+            Assert.All(output.TrimEnd().Split('\n'), line => Assert.Equal(63, line.Length));
         }
 
         [Fact]
