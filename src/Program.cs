@@ -711,7 +711,7 @@ namespace PakLLM.Cli
                 psi.RedirectStandardOutput = true;
                 // UseShellExecute must be false for RedirectStandardOutput to be allowed.
                 psi.UseShellExecute = false;
-                Process proc = Process.Start(psi);
+                using Process proc = Process.Start(psi);
                 // Stdout is read to the end before WaitForExit. Waiting first can deadlock once a
                 // large diff fills the pipe buffer.
                 string output = proc.StandardOutput.ReadToEnd();
