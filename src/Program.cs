@@ -116,7 +116,7 @@ namespace PakLLM.Cli
                 // Join and Trim turn "a  b" into "a b" only between arguments. With no prompt
                 // words left (for example "-y" alone), the string is empty and the interactive
                 // loop starts instead.
-                string combined = string.Join(" ", justPrompts.ToArray()).Trim();
+                string combined = string.Join(" ", justPrompts).Trim();
                 if (!string.IsNullOrEmpty(combined))
                 {
                     PrintBanner();
@@ -306,7 +306,7 @@ namespace PakLLM.Cli
                         long size = isDir ? 0 : new FileInfo(entry).Length;
                         // PadRight(30) lines up names up to 30 characters long. Longer names push
                         // the size column to the right.
-                        Console.WriteLine("  " + (isDir ? "[DIR]  " : "[FILE] ") + Path.GetFileName(entry).PadRight(30) + (isDir ? "" : " [" + ((double)size / 1024.0).ToString("F1") + " KB]"));
+                        Console.WriteLine("  " + (isDir ? "[DIR]  " : "[FILE] ") + Path.GetFileName(entry).PadRight(30) + (isDir ? "" : " [" + (size / 1024.0).ToString("F1") + " KB]"));
                     }
                 }
                 catch (Exception ex)
