@@ -189,8 +189,7 @@ namespace PakLLM.Cli
                 {
                     // Every path in HandleSlashCommand returns true, so a slash line is never also
                     // run as a task.
-                    bool handled = HandleSlashCommand(trimmed);
-                    if (handled) continue;
+                    if (HandleSlashCommand(trimmed)) continue;
                 }
 
                 ExecuteAutonomousTask(trimmed);
@@ -297,8 +296,7 @@ namespace PakLLM.Cli
                 {
                     // Lists the workspace's direct children only, with no recursion. Any I/O or
                     // access error goes to the catch below, not out of the loop.
-                    string[] entries = Directory.GetFileSystemEntries(currentDir);
-                    foreach (var entry in entries)
+                    foreach (var entry in Directory.GetFileSystemEntries(currentDir))
                     {
                         bool isDir = Directory.Exists(entry);
                         // Directories show no size. A 1536-byte file prints "[1.5 KB]", and files
@@ -551,8 +549,7 @@ namespace PakLLM.Cli
                 Console.ResetColor();
                 try
                 {
-                    string[] entries = Directory.GetFileSystemEntries(currentDir);
-                    foreach (var entry in entries)
+                    foreach (var entry in Directory.GetFileSystemEntries(currentDir))
                     {
                         bool isDir = Directory.Exists(entry);
                         Console.WriteLine("  " + (isDir ? "[DIR]  " : "[FILE] ") + Path.GetFileName(entry));
